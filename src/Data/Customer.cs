@@ -73,7 +73,7 @@ namespace SolveVel.BlazorApp.Data
 
             if (!Regex.IsMatch(value.ToString(), @"^\+?[0-9]+$"))
             {
-                return new ValidationResult("Ongeldig telefoonnummer formaat.");
+                return new ValidationResult("Ongeldig telefoonnummer formaat.", new[] { validationContext.MemberName });
             }
 
             return ValidationResult.Success;
@@ -95,7 +95,44 @@ namespace SolveVel.BlazorApp.Data
 
             if (!Regex.IsMatch(value.ToString(), @"^\d{4}$"))
             {
-                return new ValidationResult("Ongeldig postcode formaat.");
+                return new ValidationResult("Ongeldig postcode formaat.", new[] { validationContext.MemberName });
+            }
+
+            return ValidationResult.Success;
+        }
+    }
+
+    /// <summary>
+    /// Two letters, two check digits and up to 30 letters or digits, with no spaces, e.g.
+    /// "BE71096123456769"; the number moved to start after its first four characters, letters read
+    /// as 10 to 35, must leave 1 when divided by 97.
+    /// </summary>
+    public class ValidateIbanAttribute : ValidationAttribute
+    {
+        protected override ValidationResult IsValid(object value, ValidationContext validationContext)
+        {
+            // Blank is left to Required, as with the phone check.
+            if (value == null || string.IsNullOrWhiteSpace(value.ToString()))
+            {
+                return ValidationResult.Success;
+            }
+
+            string iban = value.ToString().ToUpperInvariant();
+            if (!Regex.IsMatch(iban, @"^[A-Z]{2}[0-9]{2}[A-Z0-9]{1,30}$"))
+            {
+                return new ValidationResult("Ongeldig IBAN-formaat.", new[] { validationContext.MemberName });
+            }
+
+            int remainder = 0;
+            foreach (char character in iban.Substring(4) + iban.Substring(0, 4))
+            {
+                int number = char.IsDigit(character) ? character - '0' : character - 'A' + 10;
+                remainder = (remainder * (number < 10 ? 10 : 100) + number) % 97;
+            }
+
+            if (remainder != 1)
+            {
+                return new ValidationResult("Ongeldig IBAN-formaat.", new[] { validationContext.MemberName });
             }
 
             return ValidationResult.Success;

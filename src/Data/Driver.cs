@@ -52,7 +52,7 @@ namespace SolveVel.BlazorApp.Data
 
             if (!Regex.IsMatch(value.ToString(), @"^\+?[0-9]+$"))
             {
-                return new ValidationResult("Ongeldig telefoonnummer formaat.");
+                return new ValidationResult("Ongeldig telefoonnummer formaat.", new[] { validationContext.MemberName });
             }
 
             return ValidationResult.Success;

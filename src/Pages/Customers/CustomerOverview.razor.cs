@@ -99,7 +99,7 @@ public class CustomerOverview : ComponentBase
             // click.
             var options = new DialogOptions
             {
-                DisableBackdropClick = true
+                BackdropClick = false
             };
 
             // Open the dialog.

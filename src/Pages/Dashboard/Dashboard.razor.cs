@@ -1,4 +1,3 @@
-using AutoMapper;
 using SolveVel.BlazorApp.Data;
 using SolveVel.BlazorApp.Helpers;
 using SolveVel.BlazorApp.Services.Interfaces;
@@ -167,20 +166,20 @@ namespace SolveVel.BlazorApp.Pages.Dashboard
             {
                 actions.OpenComponent<MudButton>(22);
                 actions.AddAttribute(23, "Class", "mr-auto align-self-start");
-                actions.AddAttribute(24, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, () => _picker.Clear(true)));
+                actions.AddAttribute(24, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, () => _picker.ClearAsync(true)));
                 actions.AddAttribute(25, "ChildContent", (RenderFragment)(text => text.AddContent(26, "Reset")));
                 actions.CloseComponent();
                 actions.AddMarkupContent(27, "\n");
 
                 actions.OpenComponent<MudButton>(28);
-                actions.AddAttribute(29, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, () => _picker.Close(false)));
+                actions.AddAttribute(29, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, () => _picker.CloseAsync(false)));
                 actions.AddAttribute(30, "ChildContent", (RenderFragment)(text => text.AddContent(31, "Annuleren")));
                 actions.CloseComponent();
                 actions.AddMarkupContent(32, "\n");
 
                 actions.OpenComponent<MudButton>(33);
                 actions.AddAttribute(34, "Color", Color.Primary);
-                actions.AddAttribute(35, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, () => _picker.Close(true)));
+                actions.AddAttribute(35, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, () => _picker.CloseAsync(true)));
                 actions.AddAttribute(36, "ChildContent", (RenderFragment)(text => text.AddContent(37, "Kiezen")));
                 actions.CloseComponent();
             }));
@@ -192,7 +191,7 @@ namespace SolveVel.BlazorApp.Pages.Dashboard
 
             form.OpenComponent<MudAutocomplete<Car>>(40);
             form.AddAttribute(41, "Label", "Wagen");
-            form.AddAttribute(42, "SearchFunc", new Func<string, Task<IEnumerable<Car>>>(SearchCars));
+            form.AddAttribute(42, "SearchFunc", new Func<string, CancellationToken, Task<IEnumerable<Car>>>((value, token) => SearchCars(value)));
             // Shown text for a selected car. It must stay in the same format as the search filter
             // so a selected value still matches its own text.
             form.AddAttribute(43, "ToStringFunc", new Func<Car, string>(c => c.LicensePlate + "  " + c.Name));

@@ -58,7 +58,7 @@ namespace SolveVel.BlazorApp.Pages.Drivers
         {
             try
             {
-                var options = new DialogOptions() { DisableBackdropClick = true };
+                var options = new DialogOptions() { BackdropClick = false };
 
                 await Utility.OpenAddDialog<AddDriverDialog>(DialogService, "Bestuurder aanmaken", options);
                 // Reloads however the dialog closed, including cancel, so the list always matches

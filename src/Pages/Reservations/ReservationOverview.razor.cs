@@ -62,7 +62,7 @@ public partial class ReservationOverview : ComponentBase
     {
         try
         {
-            var options = new DialogOptions { DisableBackdropClick = true };
+            var options = new DialogOptions { BackdropClick = false };
             await Utility.OpenAddDialog<AddReservationDialog>(DialogService, "Reservatie aanmaken", options);
             await LoadData();
         }
@@ -148,13 +148,13 @@ public partial class ReservationOverview : ComponentBase
         // An empty or whitespace search shows every row.
         if (string.IsNullOrWhiteSpace(searchString))
             return true;
-        // Matching is case-insensitive against last name, first name and company name; a null
-        // value in any of these fields throws.
+        // Matching is case-insensitive against last name, first name and company name; a private
+        // customer has no company name, which then matches nothing.
         if (reservation.Customer.Name.Contains(searchString, StringComparison.OrdinalIgnoreCase))
             return true;
         if (reservation.Customer.FirstName.Contains(searchString, StringComparison.OrdinalIgnoreCase))
             return true;
-        if (reservation.Customer.CompanyName.Contains(searchString, StringComparison.OrdinalIgnoreCase))
+        if (reservation.Customer.CompanyName?.Contains(searchString, StringComparison.OrdinalIgnoreCase) == true)
             return true;
         return false;
     }

@@ -7,6 +7,7 @@ namespace SolveVel.BlazorApp.Services.Interfaces
     /// </summary>
     public interface ICarExemptionService
     {
+        Task<IEnumerable<CarExemption>> GetAllAsync();
         Task<IEnumerable<CarExemption>> GetAllByCarIdAsync(int carId);
         Task<bool> AddAsync(CarExemption carExemption);
         Task<bool> UpdateAsync(CarExemption carExemption);
