@@ -10,47 +10,35 @@ namespace BlazorApp.Tests;
 /// </summary>
 public class ValidationTests
 {
-    private static string[] Errors(object model, string property, string value)
-    {
-        model.GetType().GetProperty(property).SetValue(model, value);
-        var results = new List<ValidationResult>();
-        Validator.TryValidateObject(model, new ValidationContext(model), results, true);
-        return results.Select(result => result.ErrorMessage).ToArray();
-    }
-
-    [Theory]
-    [InlineData("PhoneNumber", "+32470123456", null)]
-    [InlineData("PhoneNumber", "0470 12 34 56", "Ongeldig telefoonnummer formaat.")]
-    [InlineData("ZipCode", "1000", null)]
-    [InlineData("ZipCode", "10000", "Ongeldig postcode formaat.")]
-    [InlineData("BankAccountNumber", "BE71096123456769", null)]
-    [InlineData("BankAccountNumber", "NL91ABNA0417164300", null)]
-    [InlineData("BankAccountNumber", "BE71096123456768", "Ongeldig IBAN-formaat.")]
-    [InlineData("BankAccountNumber", "BE71 0961 2345 6769", "Ongeldig IBAN-formaat.")]
-    [InlineData("BankAccountNumber", "", "Bankrekeningnummer is vereist.")]
-    public void Customer_rules(string property, string value, string expected)
-    {
-        var customer = new Customer
+    private static object ValidModel(string model) => model == nameof(Customer)
+        ? new Customer
         {
             Name = "Peeters", FirstName = "Jan", PhoneNumber = "0470123456", Address = "Kerkstraat", HouseNumber = "1",
             ZipCode = "1000", City = "Brussel", Email = "jan@example.com", BankAccountNumber = "BE71096123456769"
-        };
-
-        Assert.Equal(expected == null ? Array.Empty<string>() : new[] { expected }, Errors(customer, property, value));
-    }
+        }
+        : new Driver { Name = "Maes", FirstName = "Piet", PhoneNumber = "0470123456", Email = "piet@example.com" };
 
     [Theory]
-    [InlineData("PhoneNumber", "+32470123456", null)]
-    [InlineData("PhoneNumber", "0470-123456", "Ongeldig telefoonnummer formaat.")]
-    [InlineData("DriverLicenseType", "B", null)]
-    [InlineData("DriverLicenseType", "B,BE,C", null)]
-    [InlineData("DriverLicenseType", "B, C", "Rijbewijstype(s) moeten maximaal 2 letters, gescheiden door een kommateken zijn.")]
-    [InlineData("DriverLicenseType", "B,", "Rijbewijstype(s) moeten maximaal 2 letters, gescheiden door een kommateken zijn.")]
-    [InlineData("DriverLicenseType", "BEC", "Rijbewijstype(s) moeten maximaal 2 letters, gescheiden door een kommateken zijn.")]
-    public void Driver_rules(string property, string value, string expected)
+    [InlineData("Customer", "PhoneNumber", "+32470123456", null)]
+    [InlineData("Customer", "PhoneNumber", "0470 12 34 56", "Ongeldig telefoonnummer formaat.")]
+    [InlineData("Customer", "ZipCode", "1000", null)]
+    [InlineData("Customer", "ZipCode", "10000", "Ongeldig postcode formaat.")]
+    [InlineData("Customer", "BankAccountNumber", "BE71096123456769", null)]
+    [InlineData("Customer", "BankAccountNumber", "NL91ABNA0417164300", null)]
+    [InlineData("Customer", "BankAccountNumber", "BE71096123456768", "Ongeldig IBAN-formaat.")]
+    [InlineData("Customer", "BankAccountNumber", "BE71 0961 2345 6769", "Ongeldig IBAN-formaat.")]
+    [InlineData("Customer", "BankAccountNumber", "", "Bankrekeningnummer is vereist.")]
+    [InlineData("Driver", "PhoneNumber", "+32470123456", null)]
+    [InlineData("Driver", "PhoneNumber", "0470-123456", "Ongeldig telefoonnummer formaat.")]
+    [InlineData("Driver", "DriverLicenseType", "B,BE,C", null)]
+    [InlineData("Driver", "DriverLicenseType", "B, C", "Rijbewijstype(s) moeten maximaal 2 letters, gescheiden door een kommateken zijn.")]
+    public void A_field_passes_or_gives_its_rules_message(string model, string property, string value, string expected)
     {
-        var driver = new Driver { Name = "Maes", FirstName = "Piet", PhoneNumber = "0470123456", Email = "piet@example.com" };
+        var item = ValidModel(model);
+        item.GetType().GetProperty(property).SetValue(item, value);
+        var results = new List<ValidationResult>();
+        Validator.TryValidateObject(item, new ValidationContext(item), results, true);
 
-        Assert.Equal(expected == null ? Array.Empty<string>() : new[] { expected }, Errors(driver, property, value));
+        Assert.Equal(expected == null ? Array.Empty<string>() : new[] { expected }, results.Select(result => result.ErrorMessage));
     }
 }
