@@ -67,6 +67,7 @@ namespace SolveVel.BlazorApp.Helpers
                     if (userResult.Id != 0)
                     {
                         identity = GetClaimsIdentity(userResult);
+                        await MarkUserAsAuthenticated(userResult);
                     }
 
                 }

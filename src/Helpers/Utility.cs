@@ -33,8 +33,8 @@ namespace SolveVel.BlazorApp.Helpers
             // without credentials.
             if (state != null && state.User?.Identity?.IsAuthenticated == true)
             {
-                // Reads the raw stored access token, not one returned by a refresh in the state
-                // check above.
+                // Reads the stored access token, which a refresh in the state check above has
+                // already replaced.
                 string bearer = await GetAccessToken(localStorageService);
 
                 client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue(scheme: "Bearer", parameter: bearer);

@@ -65,6 +65,8 @@ public class SignInTests : TestApp
         await Get<ILocalStorageService>().SetItemAsync("accessToken", "onbekend");
         await Get<ILocalStorageService>().SetItemAsync("accessTokenExpirationDate", DateTime.Now.AddMinutes(-1));
 
+        Assert.NotNull(await Get<ICustomerService>().GetAllAsync());
+        Assert.NotEqual("onbekend", await Get<ILocalStorageService>().GetItemAsync<string>("accessToken"));
         Assert.True(await IsSignedInAsync());
     }
 
