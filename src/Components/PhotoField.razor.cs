@@ -30,7 +30,8 @@ namespace SolveVel.BlazorApp.Components
             try
             {
                 var memoryStream = new MemoryStream();
-                await file.OpenReadStream().CopyToAsync(memoryStream);
+                await using var stream = file.OpenReadStream(Utility.MaxPictureSize);
+                await stream.CopyToAsync(memoryStream);
                 await BytesChanged.InvokeAsync(memoryStream.ToArray());
             }
             catch (Exception exception)

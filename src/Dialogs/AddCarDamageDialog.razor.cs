@@ -101,7 +101,8 @@ public partial class AddCarDamageDialog : ComponentBase
         var memoryStream = new MemoryStream();
         // The whole file is buffered in memory; the bytes are later rendered as a base64 data URL
         // for the preview.
-        await file.OpenReadStream().CopyToAsync(memoryStream);
+        await using var stream = file.OpenReadStream(Utility.MaxPictureSize);
+        await stream.CopyToAsync(memoryStream);
         _carDamage.CarDamagePictures.Add(new CarDamagePicture()
         {
             Bytes = memoryStream.ToArray(),

@@ -11,6 +11,12 @@ namespace SolveVel.BlazorApp.Helpers
 {
     public class Utility
     {
+        /// <summary>
+        /// Largest picture that an upload reads, so that an ordinary camera photo fits; a browser
+        /// file reads only 512 KB by default.
+        /// </summary>
+        public const long MaxPictureSize = 10 * 1024 * 1024;
+
         public static HttpClient GetClient()
         {
             var client = new HttpClient();
@@ -60,7 +66,8 @@ namespace SolveVel.BlazorApp.Helpers
 
         /// <summary>
         /// For 404, 400 and 401 the body is expected to be an ExceptionResponse and its Error text
-        /// becomes the exception message shown to the user.
+        /// becomes the exception message shown to the user; without one the standard
+        /// HttpRequestException is thrown.
         /// </summary>
         public static async Task EnsureSuccessStatusCode(HttpResponseMessage response)
         {
@@ -71,6 +78,11 @@ namespace SolveVel.BlazorApp.Helpers
                 case System.Net.HttpStatusCode.Unauthorized:
 
                     var exceptionResult = JsonConvert.DeserializeObject<ExceptionResponse>(await response.Content.ReadAsStringAsync());
+                    // A body without an error object falls back to the standard exception.
+                    if (exceptionResult?.Error == null)
+                    {
+                        response.EnsureSuccessStatusCode();
+                    }
                     throw new Exception(exceptionResult.Error);
 
                 default:

@@ -42,7 +42,7 @@ public class CustomerAndDriverTests : TestApp
 
         page.WaitForAssertion(() => Assert.Contains("Klant succesvol aangemaakt.", page.Markup));
         page.WaitForAssertion(() => Assert.Contains("Kerkstraat", page.Find("tbody").TextContent));
-        Assert.Equal(new byte[] { 1, 2, 3 }, (await Get<ICustomerService>().GetAllAsync()).Single().IDfrontBytes);
+        Assert.Equal(UserActions.Photo, (await Get<ICustomerService>().GetAllAsync()).Single().IDfrontBytes);
     }
 
     [Theory]

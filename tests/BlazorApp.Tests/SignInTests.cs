@@ -89,8 +89,9 @@ public class SignInTests : TestApp
         var app = Open("/");
 
         var picker = app.WaitForComponent<MudDateRangePicker>();
-        await picker.InvokeAsync(() => picker.Instance.DateRangeChanged.InvokeAsync(new DateRange(start, start.AddDays(2))));
         var search = app.FindComponent<MudAutocomplete<Car>>().Instance.SearchFunc;
+        Assert.Empty(await search("", default));
+        await picker.InvokeAsync(() => picker.Instance.DateRangeChanged.InvokeAsync(new DateRange(start, start.AddDays(2))));
 
         Assert.Equal(new[] { "1-ABC-123", "1-GHI-789" }, (await search("", default)).Select(c => c.LicensePlate));
         Assert.Equal(new[] { "1-GHI-789" }, (await search("transit", default)).Select(c => c.LicensePlate));

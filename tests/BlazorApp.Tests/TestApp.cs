@@ -123,6 +123,11 @@ public static class UserActions
         page.WaitForElements(".mud-popover-open .mud-list-item").First(i => i.TextContent.Contains(text)).Click();
     }
 
+    /// <summary>
+    /// An ordinary camera photo's size, above the 512 KB that a browser file reads by default.
+    /// </summary>
+    public static readonly byte[] Photo = new byte[600_000];
+
     public static void Upload(this IRenderedComponent<IComponent> page, int index, string fileName) =>
-        page.FindComponents<InputFile>()[index].UploadFiles(InputFileContent.CreateFromBinary(new byte[] { 1, 2, 3 }, fileName));
+        page.FindComponents<InputFile>()[index].UploadFiles(InputFileContent.CreateFromBinary(Photo, fileName));
 }

@@ -94,8 +94,12 @@ namespace SolveVel.BlazorApp.Pages.Dashboard
 
         private async Task<IEnumerable<Car>> SearchCars(string value)
         {
-            // Start and End are read with .Value, so this relies on both dates of the range being
-            // picked before the autocomplete searches. Each keystroke calls the service again.
+            // Until both dates of the range are picked there is no period to search in, so no cars
+            // are listed. Each keystroke calls the service again.
+            if (_dateRange?.Start == null || _dateRange.End == null)
+            {
+                return new List<Car>();
+            }
             var carSearch = await CarService.GetAvailableCarsByBetweenTwoDates(_dateRange.Start.Value, _dateRange.End.Value);
             this.Cars = new List<Car>(carSearch);
             var cars = new List<Car>(carSearch);
