@@ -19,14 +19,6 @@ public class CustomerOverview : ComponentBase
 {
     #region Private fields
 
-    /// <summary>
-    /// SVG path markup passed to the icon buttons as their Icon value.
-    /// </summary>
-    private const string AddIcon = "<path d=\"M0 0h24v24H0z\" fill=\"none\"/><path d=\"M12 2C6.48 2 2 6.48 2 12s4.48 10 10 10 10-4.48 10-10S17.52 2 12 2zm5 11h-4v4h-2v-4H7v-2h4V7h2v4h4v2z\"/>";
-    private const string SearchIcon = "<path d=\"M0 0h24v24H0z\" fill=\"none\"/><path d=\"M15.5 14h-.79l-.28-.27C15.41 12.59 16 11.11 16 9.5 16 5.91 13.09 3 9.5 3S3 5.91 3 9.5 5.91 16 9.5 16c1.61 0 3.09-.59 4.23-1.57l.27.28v.79l5 4.99L20.49 19l-4.99-5zm-6 0C7.01 14 5 11.99 5 9.5S7.01 5 9.5 5 14 7.01 14 9.5 11.99 14 9.5 14z\"/>";
-    private const string EditIcon = "<path d=\"M0 0h24v24H0z\" fill=\"none\"/><path d=\"M3 17.25V21h3.75L17.81 9.94l-3.75-3.75L3 17.25zM20.71 7.04c.39-.39.39-1.02 0-1.41l-2.34-2.34c-.39-.39-1.02-.39-1.41 0l-1.83 1.83 3.75 3.75 1.83-1.83z\"/>";
-    private const string DeleteIcon = "<path d=\"M0 0h24v24H0z\" fill=\"none\"/><path d=\"M6 19c0 1.1.9 2 2 2h8c1.1 0 2-.9 2-2V7H6v12zM19 4h-3.5l-1-1h-5l-1 1H5v2h14V4z\"/>";
-
     private IEnumerable<Customer> _customers;
     private Customer _selectedCustomer;
     private bool _isLoaderVisible;
@@ -277,7 +269,7 @@ public class CustomerOverview : ComponentBase
             {
                 buttonBuilder.OpenComponent<MudIconButton>(155);
                 buttonBuilder.AddAttribute(156, "Size", Size.Small);
-                buttonBuilder.AddAttribute(157, "Icon", EditIcon);
+                buttonBuilder.AddAttribute(157, "Icon", Icons.Material.Filled.Edit);
                 buttonBuilder.AddAttribute(158, "Class", "pa-0");
                 buttonBuilder.AddAttribute(159, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, button.ButtonAction));
                 buttonBuilder.AddAttribute(160, "Disabled", button.ButtonDisabled);
@@ -301,7 +293,7 @@ public class CustomerOverview : ComponentBase
 
         builder.OpenComponent<MudIconButton>(20);
         builder.AddAttribute(21, "Size", Size.Medium);
-        builder.AddAttribute(22, "Icon", AddIcon);
+        builder.AddAttribute(22, "Icon", Icons.Material.Filled.AddCircle);
         builder.AddAttribute(23, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, OnAddClicked));
         builder.AddAttribute(24, "Class", "ml-3 mt-5");
         builder.CloseComponent();
@@ -312,7 +304,7 @@ public class CustomerOverview : ComponentBase
         builder.OpenComponent<MudTextField<string>>(28);
         builder.AddAttribute(29, "Placeholder", "Zoeken");
         builder.AddAttribute(30, "Adornment", Adornment.Start);
-        builder.AddAttribute(31, "AdornmentIcon", SearchIcon);
+        builder.AddAttribute(31, "AdornmentIcon", Icons.Material.Filled.Search);
         builder.AddAttribute(32, "IconSize", Size.Medium);
         builder.AddAttribute(33, "Class", "mt-0");
         builder.AddAttribute(34, "Value", _searchString);
@@ -372,7 +364,7 @@ public class CustomerOverview : ComponentBase
         {
             cellBuilder.OpenComponent<MudIconButton>(99);
             cellBuilder.AddAttribute(100, "Size", Size.Small);
-            cellBuilder.AddAttribute(101, "Icon", EditIcon);
+            cellBuilder.AddAttribute(101, "Icon", Icons.Material.Filled.Edit);
             cellBuilder.AddAttribute(102, "Class", "pa-0");
             cellBuilder.AddAttribute(103, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, (MouseEventArgs args) => OnEditRowClicked(context)));
             cellBuilder.CloseComponent();
@@ -395,7 +387,7 @@ public class CustomerOverview : ComponentBase
         {
             cellBuilder.OpenComponent<MudIconButton>(147);
             cellBuilder.AddAttribute(148, "Size", Size.Small);
-            cellBuilder.AddAttribute(149, "Icon", DeleteIcon);
+            cellBuilder.AddAttribute(149, "Icon", Icons.Material.Filled.Delete);
             cellBuilder.AddAttribute(150, "Class", "pa-0");
             cellBuilder.AddAttribute(151, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, (MouseEventArgs args) => OnDeleteRowClicked(context)));
             cellBuilder.CloseComponent();
