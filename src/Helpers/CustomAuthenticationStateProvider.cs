@@ -76,11 +76,10 @@ namespace SolveVel.BlazorApp.Helpers
                 // unauthenticated principal.
                 return await Task.FromResult(new AuthenticationState(new ClaimsPrincipal(identity)));
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 // Any failure, including storage or network errors, falls back to an anonymous
                 // user instead of propagating.
-                _ = ex;
                 return await Task.FromResult(new AuthenticationState(new ClaimsPrincipal(new ClaimsIdentity())));
             }
         }

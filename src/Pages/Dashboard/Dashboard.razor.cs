@@ -18,7 +18,7 @@ namespace SolveVel.BlazorApp.Pages.Dashboard
     public class Dashboard : ComponentBase
     {
         private List<Car> Cars { get; set; }
-        private MudBlazor.MudDateRangePicker _picker;
+        private MudDateRangePicker _picker;
         private DateRange _dateRange;
         private List<string> _pickupTimes;
         private List<string> _returnTimes;
